@@ -117,6 +117,7 @@ public class LevelManager : MonoBehaviour
                 GameManager.Instance.GeneralMessage = "Drive Truck And Unload Where Arrow Point.";
                 break;
         }
+        StartCoroutine(StopMessage());
     }
 
     public void showStory()

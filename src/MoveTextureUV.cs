@@ -39,14 +39,28 @@ public class MoveTextureUV : MonoBehaviour
 
     public void Down()
     {
-        // Down and Downback change only x, so y keeps the value set in Start.
-        x = -0.2f;
+        // Down and Downback set the speed along the axis that Start chose.
+        if (y != 0)
+        {
+            y = -0.2f;
+        }
+        else
+        {
+            x = -0.2f;
+        }
         textureMove = true;
     }
 
     public void Downback()
     {
-        x = 0.2f;
+        if (y != 0)
+        {
+            y = 0.2f;
+        }
+        else
+        {
+            x = 0.2f;
+        }
         textureMove = true;
     }
 

@@ -356,10 +356,13 @@ public class GamePlayTests
         Assert.Equal(new Vector2(), tracks.rend[1].material.mainTextureOffset);
         tracks.Down();
         Engine.Frame(1);
-        Assert.Equal(new Vector2(-0.4f, 1), tracks.rend[1].material.mainTextureOffset);
+        Assert.Equal(new Vector2(0, -0.4f), tracks.rend[1].material.mainTextureOffset);
+        tracks.Downback();
+        Engine.Frame(1);
+        Assert.Equal(new Vector2(0, 0.6f), tracks.rend[1].material.mainTextureOffset);
         tracks.Up();
         Engine.Frame(1);
-        Assert.Equal(new Vector2(-0.4f, 1), tracks.rend[1].material.mainTextureOffset);
+        Assert.Equal(new Vector2(0, 0.6f), tracks.rend[1].material.mainTextureOffset);
     }
 
     [Fact]

@@ -122,7 +122,6 @@ public class parking : MonoBehaviour
         // The cast happens before the division; 125.7 seconds shows as 02:05.
         int minutes = (int)timever / 60;
         int seconds = (int)timever % 60;
-        int fraction = (int)(timever * 100) % 100;
 
         // end makes the timeout call GameOver only once, and the text keeps its last shown value.
         if (timever > 0)

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 4 to 19 on the GamePlay scene as the example builds it, and the rules they rest on.
+/// The GamePlay scene as the example builds it, and the rules its levels rest on.
 /// </summary>
 public class GamePlayTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Jobs 1 to 3: the scenes before gameplay and the saved progress.
+/// The scenes before gameplay and the saved progress.
 /// </summary>
 public class StartTests
 {
